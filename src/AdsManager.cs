@@ -34,6 +34,7 @@ public class AdsManager : MonoBehaviour {
 		// the retries.
 		LoadInstertitialsAds ();
 		ShowBootupAds ();
+		LoadMyCrossPromotionAds ();
 
 	}
 
@@ -65,7 +66,7 @@ public class AdsManager : MonoBehaviour {
 	}
 
 	public void LoadMyCrossPromotionAds(){
-		HTTPRequest request = new HTTPRequest(new System.Uri("https://promo-server.example/ads.php"), HTTPMethods.Post, OnRequestFinished);
+		HTTPRequest request = new HTTPRequest(new System.Uri(Constants.PromoServerUrl), HTTPMethods.Post, OnRequestFinished);
 		request.AddField("package", "com.example.bikeracing");
 		request.AddField("platform", "android");
 		request.Send();
