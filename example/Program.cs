@@ -9,10 +9,8 @@ using var server = new PromoServer (PromoServer.FreePort ());
 Constants.PromoServerUrl = server.Url + "ads.php";
 
 GameObject Make (string name, GameObject parent, params Type[] components) {
-	var go = new GameObject (name);
+	var go = new GameObject (name, components);
 	go.transform.parent = parent?.transform;
-	foreach (var type in components)
-		go.AddComponent (type);
 	return go;
 }
 

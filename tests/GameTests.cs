@@ -22,10 +22,8 @@ public class GameTests {
 	}
 
 	static GameObject Make (string name, GameObject parent, params Type[] components) {
-		var go = new GameObject (name);
+		var go = new GameObject (name, components);
 		go.transform.parent = parent?.transform;
-		foreach (var type in components)
-			go.AddComponent (type);
 		return go;
 	}
 
