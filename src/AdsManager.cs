@@ -40,6 +40,7 @@ public class AdsManager : MonoBehaviour {
 
 	public void OnRequestFinished(HTTPRequest request, HTTPResponse response)
 	{
+		if (response == null) return;
 		CrossPromotionDownloadedData crossPromotionDownloadedData = JsonUtility.FromJson<CrossPromotionDownloadedData>(response.DataAsText);
 		// Ignores a promotion for this game's own package, so it never advertises itself.
 		if(Constants.PakageName == crossPromotionDownloadedData.packageName){
@@ -50,16 +51,19 @@ public class AdsManager : MonoBehaviour {
 		// pivot.
 		new HTTPRequest( new System.Uri(crossPromotionDownloadedData.mainMenuAdLink.ToString()),
 			(newRequest, newResponse) => {
+			if (newResponse == null || newResponse.DataAsTexture2D == null) return;
 			Constants.MenuAdsSprite = Sprite.Create(newResponse.DataAsTexture2D, new Rect(0, 0, newResponse.DataAsTexture2D.width, newResponse.DataAsTexture2D.height), new Vector2(0, 0));;
 		}).Send();
 
 		new HTTPRequest( new System.Uri(crossPromotionDownloadedData.subMenuHorozontalAdLink.ToString()),
 			(newRequest, newResponse) => {
+			if (newResponse == null || newResponse.DataAsTexture2D == null) return;
 			Constants.SubmenuSprite = Sprite.Create(newResponse.DataAsTexture2D, new Rect(0, 0, newResponse.DataAsTexture2D.width, newResponse.DataAsTexture2D.height), new Vector2(0, 0));;
 		}).Send();
 
 		new HTTPRequest( new System.Uri(crossPromotionDownloadedData.quitMenuAdLink.ToString()),
 			(newRequest, newResponse) => {
+			if (newResponse == null || newResponse.DataAsTexture2D == null) return;
 			Constants.QuitAdsSprite = Sprite.Create(newResponse.DataAsTexture2D, new Rect(0, 0, newResponse.DataAsTexture2D.width, newResponse.DataAsTexture2D.height), new Vector2(0, 0));;
 		}).Send();
 
