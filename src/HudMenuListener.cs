@@ -2,15 +2,12 @@ using DG.Tweening;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using System.Collections.Generic;
 
 public class HudMenuListener : MonoBehaviour
 {
     private Camera FrontCamera;
     private Camera MainCamera;
     private Transform com;
-
-    static Dictionary<string, int> mx;
 
     // Use this for initialization
     void Start()
