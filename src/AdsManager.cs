@@ -21,7 +21,7 @@ public class AdsManager : MonoBehaviour {
 
 	private string _androidApiKey = "YOUR_FLURRY_API_KEY";
 
-	int boutupCounter = 1;
+	int bootupCounter = 1;
 	void Start() {
 		DontDestroyOnLoad (this.gameObject);
 		service = MonoSingleton<Flurry>.Instance;
@@ -112,9 +112,9 @@ public class AdsManager : MonoBehaviour {
 		if (Heyzap.HZInterstitialAd.IsAvailable ()) {
 			Heyzap.HZInterstitialAd.Show ();
 		} else {
-			if (boutupCounter < 8) {
+			if (bootupCounter < 8) {
 				Invoke ("ShowBootupAds", 1);
-				boutupCounter++;
+				bootupCounter++;
 			}
 		}
 	}
