@@ -52,19 +52,19 @@ public class AdsManager : MonoBehaviour {
 		new HTTPRequest( new System.Uri(crossPromotionDownloadedData.mainMenuAdLink.ToString()),
 			(newRequest, newResponse) => {
 			if (newResponse == null || newResponse.DataAsTexture2D == null) return;
-			Constants.MenuAdsSprite = Sprite.Create(newResponse.DataAsTexture2D, new Rect(0, 0, newResponse.DataAsTexture2D.width, newResponse.DataAsTexture2D.height), new Vector2(0, 0));;
+			Constants.MenuAdsSprite = Sprite.Create(newResponse.DataAsTexture2D, new Rect(0, 0, newResponse.DataAsTexture2D.width, newResponse.DataAsTexture2D.height), new Vector2(0, 0));
 		}).Send();
 
 		new HTTPRequest( new System.Uri(crossPromotionDownloadedData.subMenuHorozontalAdLink.ToString()),
 			(newRequest, newResponse) => {
 			if (newResponse == null || newResponse.DataAsTexture2D == null) return;
-			Constants.SubmenuSprite = Sprite.Create(newResponse.DataAsTexture2D, new Rect(0, 0, newResponse.DataAsTexture2D.width, newResponse.DataAsTexture2D.height), new Vector2(0, 0));;
+			Constants.SubmenuSprite = Sprite.Create(newResponse.DataAsTexture2D, new Rect(0, 0, newResponse.DataAsTexture2D.width, newResponse.DataAsTexture2D.height), new Vector2(0, 0));
 		}).Send();
 
 		new HTTPRequest( new System.Uri(crossPromotionDownloadedData.quitMenuAdLink.ToString()),
 			(newRequest, newResponse) => {
 			if (newResponse == null || newResponse.DataAsTexture2D == null) return;
-			Constants.QuitAdsSprite = Sprite.Create(newResponse.DataAsTexture2D, new Rect(0, 0, newResponse.DataAsTexture2D.width, newResponse.DataAsTexture2D.height), new Vector2(0, 0));;
+			Constants.QuitAdsSprite = Sprite.Create(newResponse.DataAsTexture2D, new Rect(0, 0, newResponse.DataAsTexture2D.width, newResponse.DataAsTexture2D.height), new Vector2(0, 0));
 		}).Send();
 
 	}
